@@ -1,0 +1,16 @@
+/// <summary>
+/// Each member's numeric value is its declaration position, starting at zero.
+/// </summary>
+public enum AchievementKeys
+{
+    AllTimeScore,
+    GameScore,
+    ConsecutiveDays,
+    GamePlayed,
+    PlayedSkins,
+    UnlockedSkins,
+    AllTimeFlipCount,
+    GameFlipCount,
+    CrashCount,
+    Example
+}
