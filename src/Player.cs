@@ -323,11 +323,10 @@ public class Player : MonoBehaviour
             {
                 UIManager.instance.PopFlipCoins(flipCount);
                 // The coin rate falls from 0.2 to 0.01 per flip cost as speed level rises from 1
-                // to 101; level 51 gives 0.2 - 0.095 = 0.105. Integer division in (level - 1) /
-                // 100 makes the factor step from 0 to 1 only at level 101.
-                IncrementalManager.instance.IncrementCoins(flipCount * IncrementalManager.instance.GetCostFlip() * (0.2f - Mathf.Min(0.19f, 0.19f * Mathf.Min(1, (IncrementalManager.instance.GetLevelSpeed() - 1) / 100))));
+                // to 101; level 51 gives 0.2 - 0.095 = 0.105.
+                IncrementalManager.instance.IncrementCoins(flipCount * IncrementalManager.instance.GetCostFlip() * (0.2f - Mathf.Min(0.19f, 0.19f * Mathf.Min(1, (IncrementalManager.instance.GetLevelSpeed() - 1) / 100f))));
                 UIManager.instance.UpdateFlipCount(flipCount);
-                UIManager.instance.UpdateFlipScore(flipCount * IncrementalManager.instance.GetCostFlip() * (0.2f - Mathf.Min(0.19f, 0.19f * Mathf.Min(1, (IncrementalManager.instance.GetLevelSpeed() - 1) / 100))));
+                UIManager.instance.UpdateFlipScore(flipCount * IncrementalManager.instance.GetCostFlip() * (0.2f - Mathf.Min(0.19f, 0.19f * Mathf.Min(1, (IncrementalManager.instance.GetLevelSpeed() - 1) / 100f))));
             }
         }
         if (loopingCheck && Mathf.Abs(currentAngle) < 180)

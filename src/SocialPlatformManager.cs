@@ -42,6 +42,7 @@ public class SocialPlatformManager : MonoBehaviour
     /// </summary>
     void Authenticate ()
     {
+        Social.localUser.Authenticate(ProcessAuthentication);
     }
 
     /// <summary>
@@ -107,6 +108,7 @@ public class SocialPlatformManager : MonoBehaviour
         // If user is already authenticated
         if (Social.localUser.authenticated)
         {
+            Social.ShowLeaderboardUI();
         }
 
         // Authenticate otherwise

@@ -277,7 +277,7 @@ public class UIManager : MonoBehaviour
         // The flip label shows a share of the flip cost. The share starts at 0.2 and shrinks with
         // the speed level until it floors at 0.01. Speed level 1 gives cost × 0.2, and speed level
         // 101 or higher gives cost × 0.01.
-        FlipDescriptionText.text = (IncrementalManager.instance.GetCostFlip() * (0.2f-Mathf.Min(0.19f, 0.19f* Mathf.Min(1, (IncrementalManager.instance.GetLevelSpeed() - 1)/100)))).ToShortString() + "\n(LvL " + IncrementalManager.instance.GetLevelFlip() + ")";
+        FlipDescriptionText.text = (IncrementalManager.instance.GetCostFlip() * (0.2f-Mathf.Min(0.19f, 0.19f* Mathf.Min(1, (IncrementalManager.instance.GetLevelSpeed() - 1)/100f)))).ToShortString() + "\n(LvL " + IncrementalManager.instance.GetLevelFlip() + ")";
         FlipPrice.text = IncrementalManager.instance.GetCostFlip().ToShortString();
         if (IncrementalManager.instance.CanIncrementFlip())
         {
