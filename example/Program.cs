@@ -121,8 +121,8 @@ public static class Program
 
     /// <summary>
     /// Run after the bodies move: a falling boat that reaches its resting height over the water
-    /// is set there and touches it (upright: both hull points; upside down: the water's trigger);
-    /// on the water it stays at that height. Entering a trigger box sends OnTriggerEnter.
+    /// is set there and touches it (upright: both hull points, then it lies flat; upside down: the
+    /// water's trigger); on the water it stays at that height. Entering a trigger box sends OnTriggerEnter.
     /// </summary>
     static void Step()
     {
@@ -159,6 +159,8 @@ public static class Program
                     {
                         boat.SendMessage("OnCollisionEnter", Contact(boat.BackCollider));
                         boat.SendMessage("OnCollisionEnter", Contact(boat.FrontCollider));
+                        // Once the landing is judged, the water levels the boat.
+                        boat.transform.eulerAngles = new Vector3(0, boat.transform.eulerAngles.y, 0);
                     }
                     else
                     {
