@@ -132,7 +132,7 @@ public static class Scene
         boat.transform.eulerAngles = new Vector3(0, -90, 0);
         boat.GetComponent<Rigidbody>().isKinematic = true;
         var player = boat.AddComponent<Player>();
-        player.FlipSpeed = 720;
+        player.FlipSpeed = 600;
         player.BackCollider = Make("BackCollider", boat.transform).transform;
         player.BackCollider.localPosition = new Vector3(0, 0, 1);
         player.FrontCollider = Make("FrontCollider", boat.transform).transform;

@@ -35,6 +35,23 @@ static class Game
         }
     }
 
+    /// <summary>What the events print (the SDK, the device and service stand-ins).</summary>
+    public static string Output(params string[] events)
+    {
+        var before = Console.Out;
+        var printed = new System.IO.StringWriter();
+        Console.SetOut(printed);
+        try
+        {
+            Run(events);
+        }
+        finally
+        {
+            Console.SetOut(before);
+        }
+        return printed.ToString();
+    }
+
     public static T Get<T>() where T : Component => Host.Find<T>();
 
     public static GameObject Ui(string name) => Host.Objects.First(g => g.name == name);
