@@ -131,7 +131,9 @@ public static class Scene
         boat.transform.position = new Vector3(0, RestHeight, 0);
         boat.transform.eulerAngles = new Vector3(0, -90, 0);
         boat.GetComponent<Rigidbody>().isKinematic = true;
+        boat.GetComponent<Rigidbody>().mass = 5;
         var player = boat.AddComponent<Player>();
+        player.Acceleration = 125;
         player.FlipSpeed = 600;
         player.BackCollider = Make("BackCollider", boat.transform).transform;
         player.BackCollider.localPosition = new Vector3(0, 0, 1);

@@ -54,8 +54,9 @@ public class GameManager : MonoBehaviour
 
     void Update()
     {
-        // Score grows with the distance travelled along x, times the multiplier.
-        if (isRunning && Player.transform.position.x != lastX)
+        // Score grows with the distance travelled along x, times the multiplier; lastX is the
+        // furthest point reached, so drifting back and forth again counts once.
+        if (isRunning && Player.transform.position.x > lastX)
         {
             score += (Player.transform.position.x - lastX) * ScoreMultiplier;
             lastX = Player.transform.position.x;

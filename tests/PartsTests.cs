@@ -120,6 +120,7 @@ public class PartsTests
             Assert.Equal(500, (png[16] << 24) | (png[17] << 16) | (png[18] << 8) | png[19]);
             Assert.Equal(500, (png[20] << 24) | (png[21] << 16) | (png[22] << 8) | png[23]);
         }
+        Directory.Delete(folder, true);
     }
 
     [Fact]

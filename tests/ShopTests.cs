@@ -49,7 +49,7 @@ public class ShopTests
         });
 
         Game.Run("press", "frames 1");
-        Assert.Equal(50f, Game.Get<Player>().Acceleration);
+        Assert.Equal(250f, Game.Get<Player>().Acceleration);
         Game.Run("frames 9", "jump 30", "frames 45");
         // 15 a flip level 2, times 0.2 - 0.019 at speed level 11.
         Assert.Equal(15 * 0.181, double.Parse(PlayerPrefs.GetString("COINS"), CultureInfo.InvariantCulture), 3);
