@@ -31,6 +31,8 @@ public static class Program
         Scene.Register();
         SceneManager.LoadScene(Scene.Name);
         Host.Physics = Step;
+        // The engine shows a first frame before anything can be touched.
+        Host.Frame();
     }
 
     /// <summary>One host event: press, release, frames N, jump V, stop, call Type.Method [arg], screen.</summary>

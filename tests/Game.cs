@@ -24,7 +24,6 @@ static class Game
         Host.Reset();
         PlayerPrefs.Reload();
         Program.Start();
-        Host.Frames(1);
     }
 
     public static void Run(params string[] events)
