@@ -11,7 +11,6 @@ namespace UnityEngine
 
         public Vector2(float x, float y) { this.x = x; this.y = y; }
 
-        public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
         public override string ToString() => $"({x:F2}, {y:F2})";
@@ -82,7 +81,6 @@ namespace UnityEngine
 
         /// <summary>Turns z degrees around z, then x around x, then y around y.</summary>
         public static Quaternion Euler(Vector3 e) => Axis(e.y, 1) * Axis(e.x, 0) * Axis(e.z, 2);
-        public static Quaternion Euler(float x, float y, float z) => Euler(new Vector3(x, y, z));
 
         /// <summary>x within [0, 90] or [270, 360), each angle within [0, 360).</summary>
         public Vector3 eulerAngles
