@@ -47,8 +47,7 @@ public class GameManager : MonoBehaviour
 
     void Start()
     {
-        maxFuel = BaseFuel * GetLevelPercent(IncrementalManager.instance.GetLevelFuel());
-        Fuel = maxFuel;
+        FillFuel();
         UIManager.instance.UpdateBestScore(BestScore);
     }
 
@@ -65,6 +64,15 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
+    /// Full fuel for the current fuel level, which the shop may have raised since the last fill.
+    /// </summary>
+    private void FillFuel()
+    {
+        maxFuel = BaseFuel * GetLevelPercent(IncrementalManager.instance.GetLevelFuel());
+        Fuel = maxFuel;
+    }
+
+    /// <summary>
     /// 100% at level 1, plus 10% a level: level 5 gives 1.4.
     /// </summary>
     private float GetLevelPercent(int level)
@@ -76,8 +84,7 @@ public class GameManager : MonoBehaviour
     {
         isRunning = true;
         lastX = Player.transform.position.x;
-        maxFuel = BaseFuel * GetLevelPercent(IncrementalManager.instance.GetLevelFuel());
-        Fuel = maxFuel;
+        FillFuel();
         Player.Acceleration *= GetLevelPercent(IncrementalManager.instance.GetLevelSpeed());
 
         AchievementManager.instance.IncrementPersistentData(AchievementKeys.GamePlayed, 1);
