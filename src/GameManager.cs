@@ -131,7 +131,7 @@ public class GameManager : MonoBehaviour
 
     /// <summary>
     /// The game-over screen's continue button: once the video is watched, the boat is put back
-    /// with full fuel.
+    /// with full fuel and the multiplier back at 1.
     /// </summary>
     public void Continue()
     {
@@ -143,6 +143,7 @@ public class GameManager : MonoBehaviour
                 UIManager.instance.HideGameOver();
                 Fuel = maxFuel;
                 Player.RVRestBoat();
+                ResetMultiplier();
                 lastX = Player.transform.position.x;
                 isRunning = true;
             }
@@ -150,8 +151,8 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Ends the run (the replay button, or a second end): saves the best score, adds the score to
-    /// AllTimeScore and loads the scene again.
+    /// Ends the run (the replay button, or a second end): saves and reports the best score, adds
+    /// the score to AllTimeScore and loads the scene again.
     /// </summary>
     public void Lose()
     {
@@ -161,6 +162,7 @@ public class GameManager : MonoBehaviour
             BestScore = (int)score;
             PlayerPrefs.SetInt("BEST_SCORE", BestScore);
             UIManager.instance.UpdateBestScore(BestScore);
+            SocialPlatformManager.instance.RegisterScore(BestScore);
         }
         AchievementManager.instance.IncrementPersistentData(AchievementKeys.AllTimeScore, (int)score);
         SceneManager.LoadScene(SceneManager.GetActiveScene().name);

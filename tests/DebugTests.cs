@@ -86,15 +86,21 @@ public class DebugTests
     [Fact]
     public void LeaderboardSignsInReportsTheBestScoreAndShowsOnce()
     {
-        Game.Start(seed: () => PlayerPrefs.SetInt("BEST_SCORE", 120));
+        Game.Start(seed: () => PlayerPrefs.SetInt("BEST_SCORE", 50));
 
         var printed = Game.Output("call SocialPlatformManager.OpenLeaderBoard");
         Assert.Single(Social.Scores);
-        Assert.Equal(120, Social.Scores.First().score);
+        Assert.Equal(50, Social.Scores.First().score);
         Assert.Single(printed.Split('\n'), l => l.StartsWith("Leaderboard"));
 
         printed = Game.Output("call SocialPlatformManager.OpenLeaderBoard");
         Assert.Single(Social.Scores);
-        Assert.Contains("Leaderboard: com.example.waves.leaderboard 120", printed);
+        Assert.Contains("Leaderboard: com.example.waves.leaderboard 50", printed);
+
+        // A run that beats it reports the new best, which the reopened board shows.
+        Game.Run("press", "frames 100", "release", "stop", "call GameManager.Lose", "frames 1");
+        int best = PlayerPrefs.GetInt("BEST_SCORE");
+        Assert.True(best > 50);
+        Assert.Contains("com.example.waves.leaderboard " + best, Game.Output("call SocialPlatformManager.OpenLeaderBoard"));
     }
 }

@@ -95,7 +95,10 @@ public class RunTests
     {
         Game.Start();
 
-        Game.Run("press", "frames 10", "jump 30", "frames 20", "release", "frames 40");
+        // A perfect landing first, so the crash ends a raised multiplier.
+        Game.Run("press", "frames 10", "jump 30", "frames 45", "release", "frames 40");
+        Assert.Equal(2, GameManager.instance.ScoreMultiplier);
+        Game.Run("press", "jump 30", "frames 20", "release", "frames 40");
         Assert.True(Game.Shown("GameOver"));
         Assert.True(Body.isKinematic);
         Assert.Equal(1, PlayerPrefs.GetInt("CrashCount"));
@@ -106,6 +109,7 @@ public class RunTests
         Assert.False(Game.Shown("GameOver"));
         Assert.True(GameManager.instance.WatchedRv);
         Assert.Equal(20f, GameManager.instance.Fuel);
+        Assert.Equal(1, GameManager.instance.ScoreMultiplier);
         Assert.False(Body.isKinematic);
         Assert.Equal(new Vector3(0, 270, 0), Boat.transform.eulerAngles);
 
