@@ -9,6 +9,7 @@ public class Boost : MonoBehaviour
     public MeshRenderer MeshRenderer;
 
     private float offset;
+    private Material currentMaterial;
     public Material NormalMaterial;
     public Material PerfectMaterial;
 
@@ -26,19 +27,20 @@ public class Boost : MonoBehaviour
         offset += 1f * Time.deltaTime;
         MeshRenderer.material.SetTextureOffset("_MainTex", new Vector2(offset, 0f));
         // Once .material has been read, the renderer holds an instance that never equals the
-        // assigned asset. Both checks can then stay true, so the material is reassigned every
-        // frame.
+        // assigned asset, so the checks compare the material last assigned here.
         if (GameManager.instance.ScoreMultiplier > 2 && 
-            MeshRenderer.material != PerfectMaterial)
+            currentMaterial != PerfectMaterial)
         {
+            currentMaterial = PerfectMaterial;
             MeshRenderer.material = PerfectMaterial;
             // The offset is reapplied right after a swap so the scroll does not jump back to the
             // new material's own offset.
             MeshRenderer.material.SetTextureOffset("_MainTex", new Vector2(offset, 0f));
         }
         else if (GameManager.instance.ScoreMultiplier <= 2 &&
-            MeshRenderer.material != NormalMaterial)
+            currentMaterial != NormalMaterial)
         {
+            currentMaterial = NormalMaterial;
             MeshRenderer.material = NormalMaterial;
             MeshRenderer.material.SetTextureOffset("_MainTex", new Vector2(offset, 0f));
         }

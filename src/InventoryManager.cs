@@ -76,11 +76,16 @@ public class InventoryManager : MonoBehaviour
                 s.unlocked = false;
             }
         }
-        // With no skin marked default, the first skin is used, so the skins array must not be
-        // empty.
+        // With no skin marked default, the first skin is used and unlocked, so the skins array
+        // must not be empty.
         if (defaultSkin == null || defaultSkin == string.Empty)
         {
             defaultSkin = skinList[0].id;
+            if (!skinList[0].unlocked)
+            {
+                skinList[0].unlocked = true;
+                playerSkinList.Add(skinList[0]);
+            }
         }
     }
 

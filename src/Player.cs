@@ -365,6 +365,7 @@ public class Player : MonoBehaviour
     void OnCollisionEnter(Collision other)
     {
         collisionNumber++;
+        timeWithNoCollision = 0f;
         customGravity.gravityScale = 1f;
         flipSpeedFactor = 1f;
 

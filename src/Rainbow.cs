@@ -23,7 +23,7 @@ public class Rainbow : MonoBehaviour
     {
         foreach (var rainbow in RainBows)
         {
-            Vector2 dest = rainbow.transform.localScale * 2f;
+            Vector3 dest = rainbow.transform.localScale * 2f;
             rainbow.transform.DOScale(dest, 0.3f);
         }
     }

@@ -38,13 +38,14 @@ public class SaveToPng : MonoBehaviour
 
     public void TakePicture(string name)
     {
-        // A new 500×500 texture is made per call and is not released here.
+        // A new 500×500 texture is made per call and destroyed once it is written.
         RenderTexture currentRenderTargetTexture = new RenderTexture(500, 500, 1000);
         Camera.main.targetTexture = currentRenderTargetTexture;
         Camera.main.Render();
         Camera.main.targetTexture = null;
 
         DumpRenderTexture(currentRenderTargetTexture, "./Assets/Sprites/SkinIcons/Generated/" + name + ".png");
+        DestroyImmediate(currentRenderTargetTexture);
     }
 
     /// <summary>
@@ -61,6 +62,7 @@ public class SaveToPng : MonoBehaviour
         tex.Apply();
 
         File.WriteAllBytes(pngOutPath, tex.EncodeToPNG());
+        DestroyImmediate(tex);
         RenderTexture.active = old_rt;
     }
 }

@@ -369,7 +369,7 @@ public class UIManager : MonoBehaviour
         }
 
         // At 25% fuel or less, the bars turn to the low colours and start pulsing. Above 25%, any
-        // running pulse is stopped.
+        // running pulse is stopped and the bars are set back to their size.
         if (progress > 0.25f)
         {
             ScoreProgression.color = NormalProgColor;
@@ -380,6 +380,8 @@ public class UIManager : MonoBehaviour
             if (barBumping)
             {
                 barBumpSequence.Kill();
+                ScoreProgression.transform.localScale = Vector3.one;
+                LevelScoreProgression.transform.localScale = Vector3.one;
                 barBumping = false;
             }
         }
@@ -800,14 +802,14 @@ public class UIManager : MonoBehaviour
         NewSkinNotif.SetActive(set);
 
         // While new skins exist, the label pulses in a loop. Clearing the notification resets the
-        // button scale and stops that loop.
+        // label scale and stops that loop.
         if (set)
         {
             SkinBump();
         }
         else
         {
-            SkinButton.transform.localScale = Vector3.one;
+            SkinButtonText.transform.localScale = Vector3.one;
             skinButtonTextSequence.Kill();
         }
     }

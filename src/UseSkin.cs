@@ -18,7 +18,7 @@ public class UseSkin : MonoBehaviour
         // remove old skin object 
         for (int i = 0; i < SkinPlace.childCount; i++)
         {
-            Destroy(SkinPlace.GetChild(0).gameObject);
+            Destroy(SkinPlace.GetChild(i).gameObject);
         }
         // Throws if the current skin is null, for example when the saved id is not unlocked.
         GameObject skinModel = (GameObject)Instantiate(skin.model, SkinPlace);

@@ -31,12 +31,13 @@ public class move : MonoBehaviour {
             // A zero wait resumes roughly every frame.
             yield return new WaitForSeconds( 0.0f); 
             Debug.Log("randomDestination");
-            if (agent.destination == goal.position)
+            // The agent walks the transform to its destination; within a unit of the goal it has
+            // arrived.
+            if (Vector3.Distance(transform.position, goal.position) < 1f)
             {
                 GetComponent<Animation>().Play("HUMAN_IDLE");
-                // The upper bound is exclusive, giving 0 to 3, so destinations needs at least four
-                // entries.
-                int i = Random.Range(0, 4);
+                // The upper bound is exclusive, so any of the destinations can be chosen.
+                int i = Random.Range(0, destinations.Length);
                 goal = destinations[i];
                 agent.destination = goal.position;
                 Debug.Log("destination = "+i);

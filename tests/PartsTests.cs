@@ -86,9 +86,14 @@ public class PartsTests
     {
         Game.Start();
         var figure = Game.Get<move>();
-        Assert.Equal("HUMAN_WALK", figure.GetComponent<Animation>().playing);
+        var first = figure.goal;
 
-        Game.Run("frames 1");
+        // About 30 units at the agent's 3.5 a second: still walking after a second.
+        Game.Run("frames 60");
+        Assert.Equal("HUMAN_WALK", figure.GetComponent<Animation>().playing);
+        Assert.Same(first, figure.goal);
+
+        Game.Run("frames 500");
         Assert.Equal("HUMAN_IDLE", figure.GetComponent<Animation>().playing);
         Assert.Contains(figure.goal, figure.destinations);
         Assert.Equal(figure.goal.position, figure.GetComponent<UnityEngine.AI.NavMeshAgent>().destination);

@@ -88,6 +88,11 @@ public class RunTests
         Assert.Same(Boat.NormalMaterial, Boat.MeshRenderer.materials[0]);
         Assert.Equal(0.01f, Game.Get<UIManager>().bloomProfile.bloom.settings.bloom.intensity, 3);
         Assert.Equal("BoostNormal", boost.MeshRenderer.material.name);
+
+        // The boost keeps its material from frame to frame.
+        var material = boost.MeshRenderer.material;
+        Game.Run("frames 1");
+        Assert.Same(material, boost.MeshRenderer.material);
     }
 
     [Fact]
@@ -142,5 +147,10 @@ public class RunTests
 
         Game.Run("release", "stop", "frames 2");
         Assert.True(Game.Shown("GameOver"));
+
+        // The continue refills the fuel: the pulse stops with the bar at its size.
+        Game.Run("call GameManager.Continue", "frames 1");
+        Assert.Equal(ui.NormalProgColor, ui.ScoreProgression.color);
+        Assert.Equal(Vector3.one, ui.ScoreProgression.transform.localScale);
     }
 }

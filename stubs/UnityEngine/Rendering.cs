@@ -240,8 +240,10 @@ namespace UnityEngine
 
 namespace UnityEngine.AI
 {
+    /// <summary>No navigation mesh: each frame the host walks it straight toward its destination at speed.</summary>
     public class NavMeshAgent : Behaviour
     {
         public Vector3 destination;
+        public float speed = 3.5f;
     }
 }
