@@ -142,7 +142,7 @@ public class GameManager : MonoBehaviour
                 WatchedRv = true;
                 UIManager.instance.HideGameOver();
                 Fuel = maxFuel;
-                Player.RVRestBoat();
+                Player.RVResetBoat();
                 ResetMultiplier();
                 lastX = Player.transform.position.x;
                 isRunning = true;

@@ -56,8 +56,8 @@ public class Player : MonoBehaviour
     private ParticleSystem.EmissionModule trailEmissionModule;
     private ParticleSystem.EmissionModule trail2EmissionModule;
     private ParticleSystem.EmissionModule waterEmissionModule;
-    private ParticleSystem.EmissionModule perfectTailEmissionModule;
-    private ParticleSystem.EmissionModule perfectTail2EmissionModule;
+    private ParticleSystem.EmissionModule perfectTrailEmissionModule;
+    private ParticleSystem.EmissionModule perfectTrail2EmissionModule;
 
     public Material NormalMaterial;
     public Material PerfectMaterial;
@@ -84,8 +84,8 @@ public class Player : MonoBehaviour
         trailEmissionModule = Trail.GetComponent<ParticleSystem>().emission;
         trail2EmissionModule = Trail2.GetComponent<ParticleSystem>().emission;
         waterEmissionModule = WaterParticles.GetComponent<ParticleSystem>().emission;
-        perfectTailEmissionModule = PerfectTrail.GetComponent<ParticleSystem>().emission;
-        perfectTail2EmissionModule = PerfectTrail2.GetComponent<ParticleSystem>().emission;
+        perfectTrailEmissionModule = PerfectTrail.GetComponent<ParticleSystem>().emission;
+        perfectTrail2EmissionModule = PerfectTrail2.GetComponent<ParticleSystem>().emission;
     }
 
     void Update()
@@ -167,8 +167,8 @@ public class Player : MonoBehaviour
                 trailEmissionModule.rateOverTime = 600f;
                 trail2EmissionModule.rateOverTime = 600f;
                 waterEmissionModule.rateOverTime = 50f;
-                perfectTailEmissionModule.rateOverTime = 600f;
-                perfectTail2EmissionModule.rateOverTime = 600f;
+                perfectTrailEmissionModule.rateOverTime = 600f;
+                perfectTrail2EmissionModule.rateOverTime = 600f;
                 Accelerate();
             }
             else
@@ -176,8 +176,8 @@ public class Player : MonoBehaviour
                 waterEmissionModule.rateOverTime = 0f;
                 trail2EmissionModule.rateOverTime = 0f;
                 waveEmissionModule.rateOverTime = 0f;
-                perfectTailEmissionModule.rateOverTime = 0f;
-                perfectTail2EmissionModule.rateOverTime = 0f;
+                perfectTrailEmissionModule.rateOverTime = 0f;
+                perfectTrail2EmissionModule.rateOverTime = 0f;
                 // The main trail keeps emitting while coasting at 5 or more along x, so it fades
                 // only when the boat slows down.
                 if (rigidbody.velocity.x < 5f)
@@ -256,8 +256,8 @@ public class Player : MonoBehaviour
                     waveEmissionModule.rateOverTime = 0f;
                     trailEmissionModule.rateOverTime = 0f;
                     trail2EmissionModule.rateOverTime = 0f;
-                    perfectTailEmissionModule.rateOverTime = 0f;
-                    perfectTail2EmissionModule.rateOverTime = 0f;
+                    perfectTrailEmissionModule.rateOverTime = 0f;
+                    perfectTrail2EmissionModule.rateOverTime = 0f;
                     WaterParticles.SetActive(false);
                     if (WaterSplash)
                     {
@@ -302,7 +302,7 @@ public class Player : MonoBehaviour
     /// </summary>
     private void Flip()
     {
-        ConsumFuel();
+        ConsumeFuel();
 
         var currentAngle = transform.eulerAngles.x;
 
@@ -340,7 +340,7 @@ public class Player : MonoBehaviour
         rigidbody.MoveRotation(rigidbody.rotation * Quaternion.Euler(Vector3.right * FlipSpeed * Time.deltaTime));
     }
 
-    private void ConsumFuel()
+    private void ConsumeFuel()
     {
         if (DalmevanSauce.GetPlayerCohort() == "FAKE_INCREMENTAL" || DalmevanSauce.GetPlayerCohort() == "LEVELS_FAKE_INCREMENTAL")
         {
@@ -355,7 +355,7 @@ public class Player : MonoBehaviour
     {
         // Thrust is capped at Acceleration × 6 because the multiplier is limited to 5.
         rigidbody.AddRelativeForce(-Vector3.forward * (Acceleration + Acceleration * Mathf.Min(5f, accelerationMultiplier)));
-        ConsumFuel();
+        ConsumeFuel();
     }
 
     /// <summary>
@@ -543,7 +543,7 @@ public class Player : MonoBehaviour
             }
         }
 
-        // firstLanded is set on the first two-collider contact and stays set until RVRestBoat
+        // firstLanded is set on the first two-collider contact and stays set until RVResetBoat
         // clears it; updates ignore input and stopping until then.
         if (collisionNumber == 2 && !firstLanded)
         {
@@ -663,7 +663,7 @@ public class Player : MonoBehaviour
     /// Second-chance restart: lifts the boat 10 units, levels it, and clears contact state so it
     /// must land on both colliders again before input counts.
     /// </summary>
-    public void RVRestBoat()
+    public void RVResetBoat()
     {
         deathSequence.Kill();
         isDead = false;
@@ -762,7 +762,7 @@ public class Player : MonoBehaviour
                 rigidbody.isKinematic = true;
                 var lastPosition = transform.position.y;
                 deathSequence = DOTween.Sequence();
-                // Sinks the wreck one unit over five seconds; RVRestBoat kills this sequence.
+                // Sinks the wreck one unit over five seconds; RVResetBoat kills this sequence.
                 deathSequence.Append(transform.DOMoveY(lastPosition - 1f, 5f));
                 AchievementManager.instance.IncrementPersistentData(AchievementKeys.CrashCount, 1);
 
