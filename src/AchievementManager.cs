@@ -45,10 +45,10 @@ public class AchievementManager : MonoBehaviour
         }
     }
 
-    public Achievement GetAchievementForSkin(string ballId)
+    public Achievement GetAchievementForSkin(string skinId)
     {
         // Returns the first achievement that unlocks this skin, or null if none does.
-        return achievements.Find(a => a.unlockableSkinId == ballId);
+        return achievements.Find(a => a.unlockableSkinId == skinId);
     }
 
     #region Events

@@ -35,14 +35,14 @@ public class BoatSkinList : MonoBehaviour
     private void InitializeList()
     {
         skinSlots = new List<BoatSkinSlot>();
-        float currentIndex = 0;
+        float currentX = 0;
         foreach (SkinParameter.Skin skin in InventoryManager.instance.GetSkinList())
         {
             BoatSkinSlot newSlot = Instantiate(SkinSlot);
             newSlot.transform.SetParent(ScrollList);
             newSlot.transform.localScale = Vector3.one;
             newSlot.transform.localEulerAngles = Vector3.zero;
-            newSlot.transform.localPosition = new Vector3(currentIndex, 0, 0);
+            newSlot.transform.localPosition = new Vector3(currentX, 0, 0);
             newSlot.Skin = skin;
             skinSlots.Add(newSlot);
             if (InventoryManager.instance.GetCurrentSkin().id == skin.id)
@@ -52,7 +52,7 @@ public class BoatSkinList : MonoBehaviour
                 // move.
                 ScrollList.DOLocalMoveX(5 * currentSkinIndex, 0.3f);
             }
-            currentIndex -= 5f;
+            currentX -= 5f;
         }
     }
 

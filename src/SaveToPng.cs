@@ -5,7 +5,7 @@ public class SaveToPng : MonoBehaviour
 {
     public Transform SkinContainer;
 
-    private GameObject _currentPrefab;
+    private GameObject _currentModel;
 
     void Start()
     {
@@ -22,13 +22,13 @@ public class SaveToPng : MonoBehaviour
 
         foreach (var skin in skins)
         {
-            if (_currentPrefab != null)
+            if (_currentModel != null)
             {
                 // DestroyImmediate is used so the old model is gone before the next render.
-                DestroyImmediate(_currentPrefab);
+                DestroyImmediate(_currentModel);
             }
 
-            _currentPrefab = Instantiate(skin.model, SkinContainer);
+            _currentModel = Instantiate(skin.model, SkinContainer);
 
             TakePicture(skin.id);
 
