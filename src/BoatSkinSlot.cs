@@ -69,7 +69,7 @@ public class BoatSkinSlot : MonoBehaviour
                     // Fill width is the progress fraction, e.g. 3 of 10 gives 0.3 of the bar. It
                     // is not clamped, so progress past the objective overflows the bar, and an
                     // objective of 0 gives an infinite or NaN width.
-                    float newWidth = ((float)_achievement.GetCurrentState() / (float)_achievement.GetObjective());
+                    float newWidth = (float)_achievement.GetCurrentState() / _achievement.GetObjective();
                     ProgressFill.transform.localScale = new Vector3(newWidth, ProgressFill.transform.localScale.y, ProgressFill.transform.localScale.z);
                     Progresstext.text = _achievement.GetCurrentState() + "/" + _achievement.GetObjective();
                     ProgressShadowText.text = _achievement.GetCurrentState() + "/" + _achievement.GetObjective();

@@ -42,7 +42,6 @@ public class DebugManager : MonoBehaviour
         {
             CustomBackGround = true;
             Color newColor;
-            newColor = new Color();
             // Stored colours omit the "#". If parsing fails, the out value is left as default, so
             // a bad code still gets applied.
             ColorUtility.TryParseHtmlString("#" + BackgroundColor, out newColor);
@@ -58,7 +57,6 @@ public class DebugManager : MonoBehaviour
         if (FogColor != string.Empty) 
         {
             Color newColor;
-            newColor = new Color();
             ColorUtility.TryParseHtmlString("#" + FogColor, out newColor);
             RenderSettings.fogColor = newColor;
         }
@@ -121,7 +119,6 @@ public class DebugManager : MonoBehaviour
         {
             CustomBackGround = true;
             Color newColor;
-            newColor = new Color();
             ColorUtility.TryParseHtmlString("#" + hexCode, out newColor);
             Camera.main.backgroundColor = newColor;
             PlayerPrefs.SetString("DEBUG_BACKGROUND_COLOR", BackgroundColor);
@@ -141,7 +138,6 @@ public class DebugManager : MonoBehaviour
         if (hexCode != string.Empty)
         {
             Color newColor;
-            newColor = new Color();
             ColorUtility.TryParseHtmlString("#" + hexCode, out newColor);
             RenderSettings.fogColor = newColor;
             PlayerPrefs.SetString("DEBUG_FOG_COLOR", FogColor);

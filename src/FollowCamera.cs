@@ -52,7 +52,7 @@ public class FollowCamera : MonoBehaviour
         {
             // The spline's origin is added back to the interpolated point to turn it into a world
             // position.
-            transform.position = Spline.Interpolate((splinePercent / 100f)) + Spline.transform.position;
+            transform.position = Spline.Interpolate(splinePercent / 100f) + Spline.transform.position;
         }
     }
 }

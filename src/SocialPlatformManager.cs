@@ -84,10 +84,9 @@ public class SocialPlatformManager : MonoBehaviour
         if (Social.localUser.authenticated)
         {
             // Save score
-            long lScore = score;
-            // The platform takes scores as long, so the int widens without loss before it is
+            // The platform takes scores as long, so the int widens without loss when it is
             // reported under the fixed leaderboard id.
-            Social.ReportScore(lScore, "com.example.waves.leaderboard", ScoreReported);
+            Social.ReportScore(score, "com.example.waves.leaderboard", ScoreReported);
         }
     }
 
@@ -116,7 +115,7 @@ public class SocialPlatformManager : MonoBehaviour
         {
             // Stores this method as the pending action, so a successful sign-in reopens the
             // leaderboard; each signed-out call replaces any earlier pending action.
-            _authenticationCallback = new System.Action(OpenLeaderBoard);
+            _authenticationCallback = OpenLeaderBoard;
             Authenticate();
         }
     }

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using PostProcessing = UnityEngine.PostProcessing;
 using System.Collections;
 using System.Collections.Generic;
 using TMPro;
@@ -543,9 +542,9 @@ public class UIManager : MonoBehaviour
         // These bloom settings are value types. Each change has to be written back through
         // settings.bloom and bloomModel.settings, or the profile never sees it. That is why the
         // tween setter repeats all three assignments.
-        PostProcessing.BloomModel.BloomSettings bloomSettings = PostProcessing.BloomModel.BloomSettings.defaultSettings;
-        PostProcessing.BloomModel bloomModel = bloomProfile.bloom;
-        PostProcessing.BloomModel.Settings settings = PostProcessing.BloomModel.Settings.defaultSettings;
+        BloomModel.BloomSettings bloomSettings = BloomModel.BloomSettings.defaultSettings;
+        BloomModel bloomModel = bloomProfile.bloom;
+        BloomModel.Settings settings = BloomModel.Settings.defaultSettings;
         bloomSettings.intensity = maxBloom;
         settings.bloom = bloomSettings;
         bloomModel.settings = settings;
@@ -584,9 +583,9 @@ public class UIManager : MonoBehaviour
         if (bloomTween != null)
             bloomTween.Kill();
 
-        PostProcessing.BloomModel.BloomSettings bloomSettings = PostProcessing.BloomModel.BloomSettings.defaultSettings;
-        PostProcessing.BloomModel bloomModel = bloomProfile.bloom;
-        PostProcessing.BloomModel.Settings settings = PostProcessing.BloomModel.Settings.defaultSettings;
+        BloomModel.BloomSettings bloomSettings = BloomModel.BloomSettings.defaultSettings;
+        BloomModel bloomModel = bloomProfile.bloom;
+        BloomModel.Settings settings = BloomModel.Settings.defaultSettings;
         bloomSettings.intensity = minBloom;
         settings.bloom = bloomSettings;
         bloomModel.settings = settings;

@@ -21,7 +21,7 @@ public class UseSkin : MonoBehaviour
             Destroy(SkinPlace.GetChild(i).gameObject);
         }
         // Throws if the current skin is null, for example when the saved id is not unlocked.
-        GameObject skinModel = (GameObject)Instantiate(skin.model, SkinPlace);
+        GameObject skinModel = Instantiate(skin.model, SkinPlace);
 
         if(InventoryManager.instance.IsCurrentSkinDefault())
         {
